@@ -86,7 +86,7 @@ public partial class manage_Common_ThumbnailUpload : CustomerPageAction
             else
             {
                 string txt = WaterModuleConfig.WaterConfig.WaterWord;//水印词句
-                string textType = WaterModuleConfig.WaterConfig.WaterWordType;//字体
+                string textType = WaterModuleConfig.WaterConfig.WaterWordType.ToString();//字体
                 wimg.DrawFont(downpath, filePath);
             }
         }

@@ -76,7 +76,7 @@ namespace EvreTix.WebSite.Manage.Common
                         int WaterType = WaterModuleConfig.WaterConfig.WaterWordType;
                         creatPic.DrawFont(filetemp, file);
                     }
-                    int filesize = FupFile.FileContent.Length;
+                    int filesize = (int)FupFile.FileContent.Length;
                     string showpath = String.Empty;
                     showpath = m_ShowPath + fileName + uploadfileType;
                     GetScriptByModuleName(showpath);
@@ -86,7 +86,7 @@ namespace EvreTix.WebSite.Manage.Common
 
             }
             FupFile.SaveAs(file);
-            int filesize111 = FupFile.FileContent.Length;
+            int filesize111 = (int)FupFile.FileContent.Length;
             string showpath111 = m_ShowPath + fileName + uploadfileType;
             Word.ApplicationClass WordApp = new Word.ApplicationClass();
             Type wordType = WordApp.GetType();
