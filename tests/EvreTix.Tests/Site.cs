@@ -154,10 +154,20 @@ namespace EvreTix.Tests
     public abstract class PageTests : IDisposable
     {
         protected readonly Site site;
+        protected readonly HttpClient admin;
 
         protected PageTests(Site site)
         {
             this.site = site;
+            admin = site.Visitor();
+        }
+
+        /// <summary>
+        /// Sends a file (or none, when fileName is null) with the page's upload button; the response's body.
+        /// </summary>
+        protected string Upload(string url, string fileName, byte[] file)
+        {
+            return Site.Submit(admin, url, new Dictionary<string, string> { { "BtnUpload", "上传" } }, fileName, file).Content.ReadAsStringAsync().Result;
         }
 
         public void Dispose()

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="manage_Common_DownFile" %>
