@@ -122,11 +122,11 @@ public partial class manage_Common_NodeList : CustomerPageAction
     private void SetTree(TreeNodeCollection Nds, int ParentID, int t)
     {
         DataSet ds = bn.GetNodeListContainByParentIDXML(ParentID);
-        // The checkbox starts disabled.
-        string node = "disabled=\"disabled\" ";
         string opt_str = "";
         foreach (DataRow Dr in ds.Tables[0].Rows)
         {
+            // The checkbox starts disabled.
+            string node = "disabled=\"disabled\" ";
             M_Node nmodel = new M_Node();
             nmodel = bn.GetNodeXML(DataConverter.CLng(Dr["NodeID"].ToString()));
             if (!string.IsNullOrEmpty(nmodel.ContentModel))

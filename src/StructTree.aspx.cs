@@ -85,7 +85,7 @@ public class manage_AddOn_StructTree : CustomerPageAction
     /// </summary>
     private void SetTree(TreeNodeCollection Nds, int ParentID, int t)
     {
-        DataTable dt = new DataTable();
+        DataTable dt = bn.SelectByParentID(ParentID);
 
         string NoOpen = "";
         string HideOpen = "";
