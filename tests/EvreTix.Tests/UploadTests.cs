@@ -14,7 +14,7 @@ namespace EvreTix.Tests
     public class UploadTests : PageTests
     {
         private const string Thumbnail = "/Manage/Common/ThumbnailUpload.aspx?CID=7&ftype=";
-        private static readonly string YearMonth = DateTime.Now.Year + "" + DateTime.Now.Month;
+        private static readonly string ThumbnailFolder = "UploadFiles/" + DateTime.Now.Year + DateTime.Now.Month + "/";
         private static readonly byte[] Picture = BluePicture();
 
         public UploadTests(Site site) : base(site)
@@ -58,8 +58,8 @@ namespace EvreTix.Tests
         [Fact]
         public void ThumbnailUploadSavesThePictureUnderANewNameAndHandsOnItsPath()
         {
-            string first = HandedPath(Upload(Thumbnail + "0", "a.png", Picture), "UploadFiles/" + YearMonth + "/", "7");
-            string second = HandedPath(Upload(Thumbnail + "0", "a.png", Picture), "UploadFiles/" + YearMonth + "/", "7");
+            string first = HandedPath(Upload(Thumbnail + "0", "a.png", Picture), ThumbnailFolder, "7");
+            string second = HandedPath(Upload(Thumbnail + "0", "a.png", Picture), ThumbnailFolder, "7");
             Assert.NotEqual(first, second);
             Assert.Equal(Picture, File.ReadAllBytes(Path.Combine(Site.WebRoot, first)));
         }
@@ -70,17 +70,17 @@ namespace EvreTix.Tests
             Assert.Contains("parent.DealwithUploadErrMessage(\"上传的文件不是符合扩展名gif|jpg|png|ani的文件\")", Upload(Thumbnail + "0", "a.txt", Encoding.ASCII.GetBytes("text")));
             Assert.Contains("parent.DealwithUploadErrMessage(\"请指定一个上传文件\")", Upload(Thumbnail + "0", null, null));
             Assert.Contains("parent.DealwithUploadErrMessage(\"上传的文件不是符合扩展名gif|jpg|png|ani的文件\")", Upload(Thumbnail + "0", "a.swf", Picture));
-            HandedPath(Upload(Thumbnail + "1", "a.swf", Picture), "UploadFiles/" + YearMonth + "/", "7");
+            HandedPath(Upload(Thumbnail + "1", "a.swf", Picture), ThumbnailFolder, "7");
         }
 
         [Fact]
         public void WatermarksChangeThePictureWhereTheLogoOrTheTextGoes()
         {
             site.Set("Water.config", "IsUsed", "true");
-            Assert.Equal(new Rectangle(168, 84, 32, 16), Changed(HandedPath(Upload(Thumbnail + "0", "a.png", Picture), "UploadFiles/" + YearMonth + "/", "7")));
+            Assert.Equal(new Rectangle(168, 84, 32, 16), Changed(HandedPath(Upload(Thumbnail + "0", "a.png", Picture), ThumbnailFolder, "7")));
 
             site.Set("Water.config", "WaterClass", "0");
-            Rectangle text = Changed(HandedPath(Upload(Thumbnail + "0", "a.png", Picture), "UploadFiles/" + YearMonth + "/", "7"));
+            Rectangle text = Changed(HandedPath(Upload(Thumbnail + "0", "a.png", Picture), ThumbnailFolder, "7"));
             Assert.False(text.IsEmpty);
             Assert.True(text.Left > 100 && text.Top > 50, text.ToString());
         }
@@ -88,7 +88,7 @@ namespace EvreTix.Tests
         [Fact]
         public void ThreeDUploadSavesInto3DAndWithFtype1RefusesSwf()
         {
-            string saved = HandedPath(Upload("/Manage/Common/ThreeDUpload.aspx?CID=3&ftype=0", "a.png", Picture), "UploadFiles/3D/" + YearMonth + "/", "3");
+            string saved = HandedPath(Upload("/Manage/Common/ThreeDUpload.aspx?CID=3&ftype=0", "a.png", Picture), "UploadFiles/3D/" + DateTime.Now.Year + DateTime.Now.Month + "/", "3");
             Assert.Equal(Picture, File.ReadAllBytes(Path.Combine(Site.WebRoot, saved)));
             Assert.Contains("parent.DealwithUploadErrMessage(\"上传的文件不是符合扩展名gif|jpg|png的文件\")", Upload("/Manage/Common/ThreeDUpload.aspx?CID=3&ftype=1", "a.swf", Picture));
         }
@@ -114,7 +114,7 @@ namespace EvreTix.Tests
         [Fact]
         public void DownFileSendsASiteFileAsAnAttachmentAndNothingElse()
         {
-            string saved = HandedPath(Upload(Thumbnail + "0", "a.png", Picture), "UploadFiles/" + YearMonth + "/", "7");
+            string saved = HandedPath(Upload(Thumbnail + "0", "a.png", Picture), ThumbnailFolder, "7");
             HttpResponseMessage response = admin.GetAsync("/Manage/Common/DownFile.aspx?fileadd=" + Uri.EscapeDataString(saved)).Result;
             Assert.Equal("attachment; filename=" + Path.GetFileName(saved), response.Content.Headers.ContentDisposition.ToString());
             Assert.Equal(Picture, response.Content.ReadAsByteArrayAsync().Result);

@@ -22,7 +22,7 @@ namespace EvreTix.Components
             {
                 using (Graphics g = Graphics.FromImage(picture))
                 {
-                    g.DrawImage(logo, new Rectangle(At(picture.Size, logo.Size), logo.Size));
+                    g.DrawImage(logo, new Rectangle(At(picture.Size, logo.Size, WaterModuleConfig.WaterConfig.lopostion), logo.Size));
                 }
                 Save(picture, format, targetPath);
             }
@@ -40,15 +40,14 @@ namespace EvreTix.Components
             {
                 using (Graphics g = Graphics.FromImage(picture))
                 {
-                    g.DrawString(config.WaterWord, font, Brushes.White, At(picture.Size, g.MeasureString(config.WaterWord, font).ToSize()));
+                    g.DrawString(config.WaterWord, font, Brushes.White, At(picture.Size, g.MeasureString(config.WaterWord, font).ToSize(), config.lopostion));
                 }
                 Save(picture, format, targetPath);
             }
         }
 
-        private static Point At(Size picture, Size mark)
+        private static Point At(Size picture, Size mark, int position)
         {
-            int position = WaterModuleConfig.WaterConfig.lopostion;
             if (position < 1 || position > 9)
             {
                 position = 9;
