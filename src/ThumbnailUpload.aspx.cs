@@ -113,7 +113,7 @@ public partial class manage_Common_ThumbnailUpload : CustomerPageAction
         stBuilder.Append("<script language=\"javascript\" type=\"text/javascript\">");
         stBuilder.Append("  parent.DealwithUploadPic(\"" + thumbnailPath + "\",\"txt" + id + "\");");
         stBuilder.Append("</script>");
-        Page.ClientScript.RegisterStartupScript(this.GetType(), "UpdateParent", stBuilder.ToString());
+        Page.ClientScript.RegisterStartupScript(this.GetType(), "UpdateParents", stBuilder.ToString());
     }
 
     //验证文件类型

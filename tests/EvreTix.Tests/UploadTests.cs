@@ -91,6 +91,7 @@ namespace EvreTix.Tests
             string saved = HandedPath(Upload("/Manage/Common/ThreeDUpload.aspx?CID=3&ftype=0", "a.png", Picture), "UploadFiles/3D/" + DateTime.Now.Year + DateTime.Now.Month + "/", "3");
             Assert.Equal(Picture, File.ReadAllBytes(Path.Combine(Site.WebRoot, saved)));
             Assert.Contains("parent.DealwithUploadErrMessage(\"上传的文件不是符合扩展名gif|jpg|png的文件\")", Upload("/Manage/Common/ThreeDUpload.aspx?CID=3&ftype=1", "a.swf", Picture));
+            Assert.Contains(",\"txt3\\\"\");", Upload("/Manage/Common/ThreeDUpload.aspx?CID=3\"&ftype=0", "a.png", Picture));
         }
 
         [Fact]
@@ -101,11 +102,14 @@ namespace EvreTix.Tests
             Match m = Regex.Match(Upload(url, "a.png", Picture), "parent\\.insertAtCaret\\('Content\\|\\|\\|\\|\\|\\|(CompanyNews/png/" + DateTime.Now.Year + "/" + DateTime.Now.Month + "/[0-9a-f]+\\.png)','Content'\\)");
             Assert.True(m.Success);
             Assert.Equal(new Rectangle(168, 84, 32, 16), Changed("UploadFiles/" + m.Groups[1].Value));
+            Assert.Contains("','Content\\u0027s');", Upload(url + "'s", "a.png", Picture));
 
             string token = Guid.NewGuid().ToString();
             Upload(url, "a.doc", Encoding.UTF8.GetBytes("<" + token + ">"));
             string folder = Path.Combine(Site.WebRoot, "UploadFiles", "CompanyNews", "doc", DateTime.Now.Year.ToString(), DateTime.Now.Month.ToString());
             Assert.Contains(Directory.GetFiles(folder, "*.doc.htm"), f => File.ReadAllText(f).Contains("<pre>&lt;" + token + "&gt;</pre>"));
+
+            Assert.Contains("parent.DealwithUploadErrMessage(\"上传的文件不是符合扩展名jpg|gif|png|jpeg|bmp|doc|docx|rtf|txt的文件\")", Upload(url, "a.aspx", Encoding.UTF8.GetBytes(token)));
 
             site.Set("Site.config", "EnableUploadFiles", "false");
             Assert.Contains("parent.DealwithUploadErrMessage(\"本站不允许上传文件！\")", Upload(url, "a.png", Picture));

@@ -25,6 +25,7 @@ namespace EvreTix.WebSite.Manage.Common
         protected B_Admin badmin = new B_Admin();
         protected string m_FileSizeField;
         private string m_ShowPath = string.Empty;
+        private string m_FileExtArr = "jpg|gif|png|jpeg|bmp|doc|docx|rtf|txt";
         protected M_ModelField m_ModelField;
         protected M_Node m_NodeInfo;
 
@@ -42,6 +43,11 @@ namespace EvreTix.WebSite.Manage.Common
                 return;
             }
             string uploadfileType = System.IO.Path.GetExtension(FupFile.FileName).ToLower();
+            if (!CheckFilePostfix(uploadfileType.Replace(".", "")))
+            {
+                ReturnManage("上传的文件不是符合扩展名" + m_FileExtArr + "的文件");
+                return;
+            }
             string fileName = DataSecurity.MakeFileRndName();
             string savePath = this.Page.Request.PhysicalApplicationPath +
                                (VirtualPathUtility.AppendTrailingSlash(SiteConfig.SiteOption.UploadDir) + FileSavePath()).Replace("/", "\\");
@@ -96,30 +102,36 @@ namespace EvreTix.WebSite.Manage.Common
             Object Path = file;
             Object Visible = true;
             Object Unknown = true;
-            Word.Document docu = (Word.Document)docsType.InvokeMember("Open", System.Reflection.BindingFlags.InvokeMethod, null, docs,
-        new Object[] {Path,Visible,Unknown });
+            try
+            {
+                Word.Document docu = (Word.Document)docsType.InvokeMember("Open", System.Reflection.BindingFlags.InvokeMethod, null, docs,
+            new Object[] {Path,Visible,Unknown });
 
-            //另存为
-            Type docuType = docu.GetType();
+                //另存为
+                Type docuType = docu.GetType();
 
-            Object filess = file + ".htm";
-            docuType.InvokeMember("SaveAs", System.Reflection.BindingFlags.InvokeMethod, null, docu,
-                new Object[] { filess, Word.WdSaveFormat.wdFormatHTML });
-            //结束Word进程，即退出Word应用程序
-            wordType.InvokeMember("Quit", System.Reflection.BindingFlags.InvokeMethod, null, WordApp, null);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(docs);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(WordApp);
+                Object filess = file + ".htm";
+                docuType.InvokeMember("SaveAs", System.Reflection.BindingFlags.InvokeMethod, null, docu,
+                    new Object[] { filess, Word.WdSaveFormat.wdFormatHTML });
+            }
+            finally
+            {
+                //结束Word进程，即退出Word应用程序
+                wordType.InvokeMember("Quit", System.Reflection.BindingFlags.InvokeMethod, null, WordApp, null);
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(docs);
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(WordApp);
+            }
             FileSystemObject.ReadFile(file + ".htm");
             FileSystemObject.Delete(file, FsoMethod.File);
             string thumbnailPath1 = "";
-            thumbnailPath1 = file.Replace(@"\\", @"\");
+            thumbnailPath1 = (showpath111 + ".htm").Replace(@"\\", @"\");
             thumbnailPath1 = thumbnailPath1.Replace(@"\", @"\\");
             GetScriptByModuleName(thumbnailPath1);
             ReturnManage("文件上传成功");
         }
         private bool CheckFilePostfix(string fileExtension)
         {
-            return StringHelper.FoundCharInArr("", fileExtension.ToLower(), "|");
+            return StringHelper.FoundCharInArr(m_FileExtArr, fileExtension.ToLower(), "|");
         }
         private string FileSavePath()
         {
@@ -143,7 +155,7 @@ namespace EvreTix.WebSite.Manage.Common
         /// <param name="thumbnailPath"></param>
         private void GetScriptByModuleName(string thumbnailPath)
         {
-            string fieldName = Request.QueryString["FieldName"].ToString();
+            string fieldName = HttpUtility.JavaScriptStringEncode(Request.QueryString["FieldName"].ToString());
             StringBuilder strJavaS = new StringBuilder();
             strJavaS.Append("<script language=\"javascript\" type=\"text/javascript\">");
             strJavaS.Append("    parent.insertAtCaret('" + fieldName + "||||||" + thumbnailPath + "','" + fieldName + "');");

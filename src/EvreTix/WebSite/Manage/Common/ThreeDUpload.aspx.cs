@@ -94,12 +94,12 @@ namespace EvreTix.WebSite.Manage.Common
         /// <param name="thumbnailPath"></param>
         private void GetScriptByModuleName(string thumbnailPath)
         {
-            string contrl = HdnCID.Value;
+            string contrl = HttpUtility.JavaScriptStringEncode(HdnCID.Value);
             StringBuilder strJavaS = new StringBuilder();
             strJavaS.Append("<script language=\"javascript\" type=\"text/javascript\">");
             strJavaS.Append("  parent.DealwithUploadPic(\"" + thumbnailPath + "\",\"txt" + contrl + "\");");
             strJavaS.Append("</script>");
-            Page.ClientScript.RegisterStartupScript(this.GetType(), "UpdateParent", strJavaS.ToString());
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "UpdateParents", strJavaS.ToString());
         }
         private bool CheckFilePostfix(string fileExtension)
         {
