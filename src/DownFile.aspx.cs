@@ -16,7 +16,7 @@ public partial class manage_Common_DownFile :CustomerPageAction
     protected B_Admin admin = new B_Admin();
     protected void Page_Load(object sender, EventArgs e)
     {
-        function.AccessRulo();
+        function.AccessRule();
         admin.CheckIsLogin();
         if (Request.QueryString["fileadd"] != null)
         {

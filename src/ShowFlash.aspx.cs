@@ -16,7 +16,7 @@ public class manage_Common_ShowFlash : CustomerPageAction
     {
         // The access and login checks run first, so the page does nothing else for a visitor who
         // fails them.
-        function.AccessRulo();
+        function.AccessRule();
         B_Admin badmin = new B_Admin();
         badmin.CheckIsLogin();
     }  

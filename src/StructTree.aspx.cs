@@ -48,7 +48,7 @@ public class manage_AddOn_StructTree : CustomerPageAction
     }
     protected void Page_Load(object sender, EventArgs e)
     {
-        function.AccessRulo();
+        function.AccessRule();
         B_Admin badmin = new B_Admin();
         badmin.CheckIsLogin();
         admin.CheckLogin();

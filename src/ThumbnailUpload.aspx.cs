@@ -14,7 +14,7 @@ public partial class manage_Common_ThumbnailUpload : CustomerPageAction
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        function.AccessRulo(); badmin.CheckIsLogin();
+        function.AccessRule(); badmin.CheckIsLogin();
         // CID and ftype are copied into hidden fields on every load, so BtnUpload_Click reads them
         // from the form.
         CategoryIdField.Value = Request.QueryString["CID"];

@@ -8,7 +8,7 @@ namespace EvreTix.Common
         /// <summary>
         /// 访问规则：只有 SiteOption.ManageIPs 中列出的地址可以进入后台（为空则不限制），其他地址得到 403
         /// </summary>
-        public static void AccessRulo()
+        public static void AccessRule()
         {
             string ips = SiteConfig.SiteOption.ManageIPs;
             HttpContext context = HttpContext.Current;

@@ -164,7 +164,7 @@ namespace EvreTix.WebSite.Manage.Common
         }
         protected void Page_Load(object sender, EventArgs e)
         {
-            function.AccessRulo();
+            function.AccessRule();
             B_Admin badmin = new B_Admin();
             badmin.CheckIsLogin();
             this.ViewState["NodeId"] = Request.QueryString["NodeId"];

@@ -21,7 +21,7 @@ namespace EvreTix.WebSite.Manage.Common
         private string m_FileExtArr;
         protected void Page_Load(object sender, EventArgs e)
         {
-            function.AccessRulo();
+            function.AccessRule();
             badmin.CheckIsLogin();
             HdnCID.Value = Request.QueryString["CID"];
             HdnType.Value = Request.QueryString["ftype"];
