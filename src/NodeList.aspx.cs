@@ -16,7 +16,7 @@ public partial class manage_Common_NodeList : CustomerPageAction
     /// <summary>
     /// 定位节点ID
     /// </summary>
-    private int NoedID
+    private int NodeID
     {
         // This is stored in ViewState, so it survives postbacks.
         set
@@ -41,7 +41,7 @@ public partial class manage_Common_NodeList : CustomerPageAction
     /// <summary>
     /// 获取标记位置节点的祖父ID
     /// </summary>
-    private int BaseNoedID
+    private int BaseNodeID
     {
         set
         {
@@ -90,9 +90,9 @@ public partial class manage_Common_NodeList : CustomerPageAction
             nodeTBT.Visible = false;
             // Only the first comma-separated id is used, so "3,7" gives 3.
             string[] a = Request.QueryString["nid"].ToString().Split(',');
-            NoedID = DataConverter.CLng(a[0]);
-            // This reads back the value just stored through NoedID.
-            BaseNoedID = bn.GetContrarily(DataConverter.CLng(this.ViewState["nid"].ToString()), 0);
+            NodeID = DataConverter.CLng(a[0]);
+            // This reads back the value just stored through NodeID.
+            BaseNodeID = bn.GetContrarily(DataConverter.CLng(this.ViewState["nid"].ToString()), 0);
             ShowType = Request.QueryString["type"].ToString();
             TreeNode node1 = new TreeNode();
             // The root has value "0" and shows the site name. It only expands and has no checkbox.
@@ -126,23 +126,22 @@ public partial class manage_Common_NodeList : CustomerPageAction
         foreach (DataRow Dr in ds.Tables[0].Rows)
         {
             // The checkbox starts disabled.
-            string node = "disabled=\"disabled\" ";
-            M_Node nmodel = new M_Node();
-            nmodel = bn.GetNodeXML(DataConverter.CLng(Dr["NodeID"].ToString()));
+            string disabledAttr = "disabled=\"disabled\" ";
+            M_Node nmodel = bn.GetNodeXML(DataConverter.CLng(Dr["NodeID"].ToString()));
             if (!string.IsNullOrEmpty(nmodel.ContentModel))
             {
                 string[] modelId = nmodel.ContentModel.Split(',');
-                // Each id overwrites node, so the last id in ContentModel decides. ModelType 1
-                // enables the checkbox, anything else disables it.
+                // Each id overwrites disabledAttr, so the last id in ContentModel decides.
+                // ModelType 1 enables the checkbox, anything else disables it.
                 for (int i = 0; i < modelId.Length; i++)
                 {
                     if (bm.GetModelById(DataConverter.CLng(modelId[i])).ModelType == 1)
                     {
-                        node = "";
+                        disabledAttr = "";
                     }
                     else
                     {
-                        node = "disabled=\"disabled\"  ";
+                        disabledAttr = "disabled=\"disabled\"  ";
                     }
                 } 
             }
@@ -156,7 +155,7 @@ public partial class manage_Common_NodeList : CustomerPageAction
             if (ShowType == "check")
             {
                 // The path from GetParent is already encoded for this onclick attribute.
-                info = info + "<input name=\"Item\" id=\"Item_" + Dr["NodeID"].ToString() + "\" type=\"checkbox\" relName=\"" + HttpUtility.HtmlEncode(Dr["NodeName"].ToString()) + "\" onclick=\"SetNodeSelect('Item_" + Dr["NodeID"].ToString() + "','" + Dr["NodeID"].ToString() + "','" + GetParent(DataConverter.CLng(tnd.Value)) + "')\" " + node + opt_str + " value=\"" + Dr["NodeID"].ToString() + "\"><img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
+                info = info + "<input name=\"Item\" id=\"Item_" + Dr["NodeID"].ToString() + "\" type=\"checkbox\" relName=\"" + HttpUtility.HtmlEncode(Dr["NodeName"].ToString()) + "\" onclick=\"SetNodeSelect('Item_" + Dr["NodeID"].ToString() + "','" + Dr["NodeID"].ToString() + "','" + GetParent(DataConverter.CLng(tnd.Value)) + "')\" " + disabledAttr + opt_str + " value=\"" + Dr["NodeID"].ToString() + "\"><img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
                 info = info + "<span>" + HttpUtility.HtmlEncode(Dr["NodeName"].ToString()) + "</span>";
 
                 tnd.Text = info;
@@ -164,7 +163,7 @@ public partial class manage_Common_NodeList : CustomerPageAction
 
             if (ShowType == "link")
             {
-                info = info + "<input name=\"Item\" id=\"Item_" + Dr["NodeID"].ToString() + "\" type=\"checkbox\" onclick=\"SetNode('Item_" + Dr["NodeID"].ToString() + "','" + Dr["NodeID"].ToString() + "','" + GetParent(DataConverter.CLng(tnd.Value)) + "')\" " + node + opt_str + " value=\"" + Dr["NodeID"].ToString() + "\"><img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
+                info = info + "<input name=\"Item\" id=\"Item_" + Dr["NodeID"].ToString() + "\" type=\"checkbox\" onclick=\"SetNode('Item_" + Dr["NodeID"].ToString() + "','" + Dr["NodeID"].ToString() + "','" + GetParent(DataConverter.CLng(tnd.Value)) + "')\" " + disabledAttr + opt_str + " value=\"" + Dr["NodeID"].ToString() + "\"><img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
                 info = info + "<span>" + HttpUtility.HtmlEncode(Dr["NodeName"].ToString()) + "</span>";
 
                 tnd.Text = info;
@@ -215,17 +214,17 @@ public partial class manage_Common_NodeList : CustomerPageAction
         int Dep = DataConverter.CLng(Depth);
         int NodeTy = DataConverter.CLng(NodeType);
         int ParentI = DataConverter.CLng(ParentID);
-        string node1 = "";
-        string chek = "";
+        string disabledAttr = "";
+        string checkedAttr = "";
         // This requires ViewState["nid"] to be set, which happens in tree mode. The located node
         // is rendered checked and disabled.
         if (NodeID == this.ViewState["nid"].ToString())
         {
-            node1 = "disabled=\"disabled\"  ";
+            disabledAttr = "disabled=\"disabled\"  ";
         }
         if (NodeID == this.ViewState["nid"].ToString())
         {
-            chek = " checked=\"checked\"";
+            checkedAttr = " checked=\"checked\"";
         }
         // Depth d adds d-1 line images and one joint. Depth 3 gives two tree_line4 images and one
         // t.gif. Depth 0 adds none.
@@ -249,7 +248,7 @@ public partial class manage_Common_NodeList : CustomerPageAction
                 if (ShowType == "check")
                 {
                     // The id joins parent and node ids, e.g. Item_4_12.
-                    tt = tt + "<input name=\"Item\" id=\"Item_" + ParentI + "_" + NodeID.ToString() + "\" type=\"checkbox\" onclick=\"SetNodeSelect(this," + NodeID + ")\" " + node1 + chek + " value=\"" + NodeID + "\"><img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
+                    tt = tt + "<input name=\"Item\" id=\"Item_" + ParentI + "_" + NodeID.ToString() + "\" type=\"checkbox\" onclick=\"SetNodeSelect(this," + NodeID + ")\" " + disabledAttr + checkedAttr + " value=\"" + NodeID + "\"><img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
                     tt = tt + "<span>" + HttpUtility.HtmlEncode(NodeName) + "</span>";
                 }
                 if (ShowType == "link")

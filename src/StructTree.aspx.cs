@@ -17,7 +17,7 @@ public class manage_AddOn_StructTree : CustomerPageAction
     protected HtmlForm form1;
     B_Structure bn = new B_Structure();
     B_Admin admin = new B_Admin();
-    private int NoedID
+    private int NodeID
     {
         // Kept in ViewState so the value survives postbacks; reads 0 when never set.
         set { ViewState["nid"] = value; }
@@ -29,7 +29,7 @@ public class manage_AddOn_StructTree : CustomerPageAction
                 return 0;
         }
     }
-    private int BaseNoedID
+    private int BaseNodeID
     {
         set { ViewState["bnid"] = value; }
         get
@@ -49,8 +49,7 @@ public class manage_AddOn_StructTree : CustomerPageAction
     protected void Page_Load(object sender, EventArgs e)
     {
         function.AccessRule();
-        B_Admin badmin = new B_Admin();
-        badmin.CheckIsLogin();
+        admin.CheckIsLogin();
         admin.CheckLogin();
         // The tree is built only when both nid and type are in the query string; otherwise the
         // page shows an empty tree.
@@ -60,10 +59,10 @@ public class manage_AddOn_StructTree : CustomerPageAction
             // nid may hold a comma-separated list, and only the first entry is used: "12,15" gives
             // 12.
             string[] myValue = url.Split(',');
-            NoedID = DataConverter.CLng(myValue[0]);
-            // Reads ViewState["nid"], so it must run after NoedID is assigned above, or ToString
+            NodeID = DataConverter.CLng(myValue[0]);
+            // Reads ViewState["nid"], so it must run after NodeID is assigned above, or ToString
             // on a null entry throws.
-            BaseNoedID = bn.GetContrarily(DataConverter.CLng(ViewState["nid"].ToString()));
+            BaseNodeID = bn.GetContrarily(DataConverter.CLng(ViewState["nid"].ToString()));
             ShowType = Request.QueryString["type"].ToString();
             TreeNode RootNode = new TreeNode();
             // The root value "0" is the id that GetIcon treats as having no checkbox.
@@ -87,13 +86,11 @@ public class manage_AddOn_StructTree : CustomerPageAction
     {
         DataTable dt = bn.SelectByParentID(ParentID);
 
-        string NoOpen = "";
-        string HideOpen = "";
+        string disabledAttr = "";
+        string checkedAttr = "";
 
         foreach (DataRow dr in dt.Rows)
         {
-            M_Structure bm = bn.Select(DataConverter.CLng(dr["ID"].ToString()));
-
             TreeNode Nd = new TreeNode();
             Nd.Value = dr["ID"].ToString();
             string NodeStr = "";
@@ -102,14 +99,14 @@ public class manage_AddOn_StructTree : CustomerPageAction
             {
                 // relName carries the unit name and the last SetNodeSelect argument carries its
                 // ancestor path, so client script can show both without a lookup.
-                NodeStr = NodeStr + "<input name=\"Item\" id=\"Item_" + dr["ID"].ToString() + "\" type=\"checkbox\" relName=\"" + dr["Name"] + "\" onclick=\"SetNodeSelect('Item_" + dr["ID"].ToString() + "','" + dr["ID"].ToString() + "','" + GetParent(DataConverter.CLng(Nd.Value)) + "')\" " + NoOpen + HideOpen + " value=\"" + dr["ID"].ToString() + "\">" + "<img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
+                NodeStr = NodeStr + "<input name=\"Item\" id=\"Item_" + dr["ID"].ToString() + "\" type=\"checkbox\" relName=\"" + dr["Name"] + "\" onclick=\"SetNodeSelect('Item_" + dr["ID"].ToString() + "','" + dr["ID"].ToString() + "','" + GetParent(DataConverter.CLng(Nd.Value)) + "')\" " + disabledAttr + checkedAttr + " value=\"" + dr["ID"].ToString() + "\">" + "<img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
                 NodeStr = NodeStr + "<span>" + dr["Name"].ToString() + "</span>";
                 Nd.Text = NodeStr;
             }
             //如果是link的显示方式则代表是链接
             if (ShowType == "link")
             {
-                NodeStr = NodeStr + "<input name=\"Item\" id=\"Item_" + dr["ID"].ToString() + "\" type=\"checkbox\" onclick=\"SetNode('Item_" + dr["ID"].ToString() + "','" + dr["ID"].ToString() + "','" + GetParent(DataConverter.CLng(Nd.Value)) + "')\" " + NoOpen + HideOpen + " value=\"" + dr["ID"].ToString() + "\">" + "<img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
+                NodeStr = NodeStr + "<input name=\"Item\" id=\"Item_" + dr["ID"].ToString() + "\" type=\"checkbox\" onclick=\"SetNode('Item_" + dr["ID"].ToString() + "','" + dr["ID"].ToString() + "','" + GetParent(DataConverter.CLng(Nd.Value)) + "')\" " + disabledAttr + checkedAttr + " value=\"" + dr["ID"].ToString() + "\">" + "<img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
                 NodeStr = NodeStr + "<span>" + dr["Name"].ToString() + "</span>";
                 Nd.Text = NodeStr;
             }
@@ -141,17 +138,17 @@ public class manage_AddOn_StructTree : CustomerPageAction
         int lDepth = DataConverter.CLng(Depth);
         int lOpens = DataConverter.CLng(Opens);
         int lParentID = DataConverter.CLng(ParentID);
-        string NoOpen = "";
-        string HideOpen = "";
+        string disabledAttr = "";
+        string checkedAttr = "";
         // Requires ViewState["nid"] to be set, which Page_Load does first. The unit matching the
         // current nid is rendered disabled and already checked, so it cannot be unticked.
         if (NodeID == ViewState["nid"].ToString())
         {
-            NoOpen = "disabled=\"disabled\"  ";
+            disabledAttr = "disabled=\"disabled\"  ";
         }
         if (NodeID == ViewState["nid"].ToString())
         {
-            HideOpen = " checked=\"checked\"";
+            checkedAttr = " checked=\"checked\"";
         }
 
         // Depth 3 gives two line images and then a t.gif connector.
@@ -170,7 +167,7 @@ public class manage_AddOn_StructTree : CustomerPageAction
             {
                 if (ShowType == "check")
                 {
-                    sIcon = sIcon + "<input name=\"Item\" id=\"Item_" + lParentID + "_" + NodeID.ToString() + "\" type=\"checkbox\" onclick=\"SetNodeSelect(this," + NodeID + ")\" " + NoOpen + HideOpen + " value=\"" + NodeID + "\">" + "<img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
+                    sIcon = sIcon + "<input name=\"Item\" id=\"Item_" + lParentID + "_" + NodeID.ToString() + "\" type=\"checkbox\" onclick=\"SetNodeSelect(this," + NodeID + ")\" " + disabledAttr + checkedAttr + " value=\"" + NodeID + "\">" + "<img src=\"/Images/TreeLineImages/plus.gif\" border=\"0\" />";
                     sIcon = sIcon + "<span>" + Name + "</span>";
                 }
                 if (ShowType == "link")
