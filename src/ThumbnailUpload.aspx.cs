@@ -29,13 +29,13 @@ public partial class manage_Common_ThumbnailUpload : CustomerPageAction
     /// </summary>
     private string FileSavePath()
     {
-        string uploadDirInstall = SiteConfig.SiteOption.UploadDir + "/{$Year}{$Month}/";
+        string savePath = SiteConfig.SiteOption.UploadDir + "/{$Year}{$Month}/";
         // The month is not zero-padded. Month 3 gives folder "{year}3/" and month 11 gives
         // "{year}11/". Backslashes become "/" so the same string can serve as the browser path.
-        uploadDirInstall = uploadDirInstall.Replace("{$Year}", DateTime.Now.Year.ToString()).Replace("{$Month}", DateTime.Now.Month.ToString()).Replace("\\", "/");
-        // Line 91 uses m_ShowPath, so FileSavePath must run before it.
-        m_ShowPath = uploadDirInstall;
-        return uploadDirInstall;
+        savePath = savePath.Replace("{$Year}", DateTime.Now.Year.ToString()).Replace("{$Month}", DateTime.Now.Month.ToString()).Replace("\\", "/");
+        // BtnUpload_Click builds the browser path from m_ShowPath, so FileSavePath runs first.
+        m_ShowPath = savePath;
+        return savePath;
     }
 
     #endregion
@@ -85,8 +85,6 @@ public partial class manage_Common_ThumbnailUpload : CustomerPageAction
             }
             else
             {
-                string txt = WaterModuleConfig.WaterConfig.WaterWord;//水印词句
-                string textType = WaterModuleConfig.WaterConfig.WaterWordType.ToString();//字体
                 wimg.DrawFont(downpath, filePath);
             }
         }

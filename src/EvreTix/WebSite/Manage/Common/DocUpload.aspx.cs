@@ -73,18 +73,13 @@ namespace EvreTix.WebSite.Manage.Common
                     if (WaterModuleConfig.WaterConfig.WaterClass == "1")
                     {
                         string waterPath = this.Page.Request.PhysicalApplicationPath + WaterModuleConfig.WaterConfig.imgLogo;
-                        int Lopostion = DataConverter.CLng(WaterModuleConfig.WaterConfig.lopostion);
                         creatPic.DrawImage(filetemp, waterPath, file);
                     }
                     else
                     {
-                        string Waterstr = WaterModuleConfig.WaterConfig.WaterWord;
-                        int WaterType = WaterModuleConfig.WaterConfig.WaterWordType;
                         creatPic.DrawFont(filetemp, file);
                     }
-                    int filesize = (int)FupFile.FileContent.Length;
-                    string showpath = String.Empty;
-                    showpath = m_ShowPath + fileName + uploadfileType;
+                    string showpath = m_ShowPath + fileName + uploadfileType;
                     GetScriptByModuleName(showpath);
                     ReturnManage("文件上传成功");
                     return;
@@ -92,8 +87,7 @@ namespace EvreTix.WebSite.Manage.Common
 
             }
             FupFile.SaveAs(file);
-            int filesize111 = (int)FupFile.FileContent.Length;
-            string showpath111 = m_ShowPath + fileName + uploadfileType;
+            string docPath = m_ShowPath + fileName + uploadfileType;
             Word.ApplicationClass WordApp = new Word.ApplicationClass();
             Type wordType = WordApp.GetType();
             Word.Documents docs = WordApp.Documents;
@@ -110,9 +104,9 @@ namespace EvreTix.WebSite.Manage.Common
                 //另存为
                 Type docuType = docu.GetType();
 
-                Object filess = file + ".htm";
+                Object htmlFile = file + ".htm";
                 docuType.InvokeMember("SaveAs", System.Reflection.BindingFlags.InvokeMethod, null, docu,
-                    new Object[] { filess, Word.WdSaveFormat.wdFormatHTML });
+                    new Object[] { htmlFile, Word.WdSaveFormat.wdFormatHTML });
             }
             finally
             {
@@ -123,10 +117,9 @@ namespace EvreTix.WebSite.Manage.Common
             }
             FileSystemObject.ReadFile(file + ".htm");
             FileSystemObject.Delete(file, FsoMethod.File);
-            string thumbnailPath1 = "";
-            thumbnailPath1 = (showpath111 + ".htm").Replace(@"\\", @"\");
-            thumbnailPath1 = thumbnailPath1.Replace(@"\", @"\\");
-            GetScriptByModuleName(thumbnailPath1);
+            string htmlPath = (docPath + ".htm").Replace(@"\\", @"\");
+            htmlPath = htmlPath.Replace(@"\", @"\\");
+            GetScriptByModuleName(htmlPath);
             ReturnManage("文件上传成功");
         }
         private bool CheckFilePostfix(string fileExtension)
@@ -165,7 +158,6 @@ namespace EvreTix.WebSite.Manage.Common
         protected void Page_Load(object sender, EventArgs e)
         {
             function.AccessRule();
-            B_Admin badmin = new B_Admin();
             badmin.CheckIsLogin();
             this.ViewState["NodeId"] = Request.QueryString["NodeId"];
             this.ViewState["ModelId"] = Request.QueryString["ModelID"];

@@ -67,16 +67,13 @@ namespace EvreTix.WebSite.Manage.Common
                 string filetemp = FileSystemObject.CreateFileFolder(temppath, HttpContext.Current) + fileName + uploadfileType;
                 FupFile.SaveAs(filetemp);
                 WaterImages creatPic = new WaterImages();
-                if (WaterModuleConfig.WaterConfig.WaterClass == "1" && (".jpg" + "|.gif" + "|.png" + "|.jpeg" + "|.bmp").IndexOf(uploadfileType) > -1)
+                if (WaterModuleConfig.WaterConfig.WaterClass == "1" && ".jpg|.gif|.png|.jpeg|.bmp".IndexOf(uploadfileType) > -1)
                 {
                     string waterPath = this.Page.Request.PhysicalApplicationPath + WaterModuleConfig.WaterConfig.imgLogo;
-                    int Lopostion = DataConverter.CLng(WaterModuleConfig.WaterConfig.lopostion);
                     creatPic.DrawImage(filetemp, waterPath, file);
                 }
                 else
                 {
-                    string Waterstr = WaterModuleConfig.WaterConfig.WaterWord;
-                    int WaterType = WaterModuleConfig.WaterConfig.WaterWordType;
                     creatPic.DrawFont(filetemp, file);
                 }
             }
@@ -94,10 +91,10 @@ namespace EvreTix.WebSite.Manage.Common
         /// <param name="thumbnailPath"></param>
         private void GetScriptByModuleName(string thumbnailPath)
         {
-            string contrl = HttpUtility.JavaScriptStringEncode(HdnCID.Value);
+            string controlId = HttpUtility.JavaScriptStringEncode(HdnCID.Value);
             StringBuilder strJavaS = new StringBuilder();
             strJavaS.Append("<script language=\"javascript\" type=\"text/javascript\">");
-            strJavaS.Append("  parent.DealwithUploadPic(\"" + thumbnailPath + "\",\"txt" + contrl + "\");");
+            strJavaS.Append("  parent.DealwithUploadPic(\"" + thumbnailPath + "\",\"txt" + controlId + "\");");
             strJavaS.Append("</script>");
             Page.ClientScript.RegisterStartupScript(this.GetType(), "UpdateParents", strJavaS.ToString());
         }
