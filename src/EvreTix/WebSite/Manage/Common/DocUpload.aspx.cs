@@ -117,9 +117,7 @@ namespace EvreTix.WebSite.Manage.Common
             }
             FileSystemObject.ReadFile(file + ".htm");
             FileSystemObject.Delete(file, FsoMethod.File);
-            string htmlPath = (docPath + ".htm").Replace(@"\\", @"\");
-            htmlPath = htmlPath.Replace(@"\", @"\\");
-            GetScriptByModuleName(htmlPath);
+            GetScriptByModuleName(docPath + ".htm");
             ReturnManage("文件上传成功");
         }
         private bool CheckFilePostfix(string fileExtension)
